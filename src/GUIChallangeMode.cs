@@ -305,6 +305,8 @@ public class GUIChallangeMode : MonoBehaviour
 		MySingleton<Manager>.Instance.gameLogic.currentCar.GetComponent<CarCameras>().showFixedCams = true;
 		if(!delay)
 			DoBreakRoute();
+		else
+			StartCoroutine(DelayBreakRoute());
 	}
 
 	private IEnumerator DelayBreakRoute()

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//The player's input drives the car while it is enabled
+public class CarControl : MonoBehaviour
+{
+}

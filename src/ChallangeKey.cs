@@ -1,0 +1,7 @@
+public enum ChallangeKey
+{
+	Trial,
+	Radar,
+	Crashable,
+	DESERTO_NEVADA
+}

@@ -1,0 +1,6 @@
+public enum ChallangeRewardType
+{
+	CarUnlocked,
+	Percentage,
+	Money
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//A checkpoint of a circuit: its CheckpointMaster passes it
+public class CheckpointScript : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//Holds the traffic of the city
+public class InstanceTraffic : MonoBehaviour
+{
+	public GameObject trafficPrefab;
+}
