@@ -39,7 +39,7 @@ public class TweenAlpha : MonoBehaviour
 	{
 		if (_direction == 0)
 			return;
-		_factor = Mathf.Lerp (0f, 1f, _factor + _direction * Time.unscaledDeltaTime / duration);
+		_factor = System.Math.Clamp (_factor + _direction * Time.unscaledDeltaTime / duration, 0f, 1f);
 		GetComponent<UIRect> ().alpha = Mathf.Lerp (from, to, _factor);
 		if (_factor == 0f || _factor == 1f) {
 			_direction = 0;
