@@ -28,7 +28,7 @@ public class ChallangeCircuit : MonoBehaviour
 
 	public bool HasBest ()
 	{
-		return bestTime > 0 || bestSpeed > 0 || bestCrashable > 0;
+		return bestTime > 0 || bestSpeed > 0 || bestCrashable >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE;
 	}
 
 	//The scene starts loading on the first check

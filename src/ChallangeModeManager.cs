@@ -286,7 +286,7 @@ public class ChallangeModeManager : MonoBehaviour
 	private void GameModeConfiguration ()
 	{
 		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic) {
-			if ((Manager.TrafficSystem.City == MySingleton<Manager>.Instance.trafficSystem) && _aiContollerCity == null && MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
+			if ((Manager.TrafficSystem.City == MySingleton<Manager>.Instance.trafficSystem) && _aiContollerCity == null && MySingleton<Manager>.Instance.gameLogic.instanceTraffic != null && MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
 				_aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller> ();
 				_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);
 			}
@@ -327,7 +327,7 @@ public class ChallangeModeManager : MonoBehaviour
 			return;
 		}
 		if (MySingleton<Manager>.Instance.trafficSystem != Manager.TrafficSystem.ITStraffic) {
-			if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
+			if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic == null || MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
 				if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic != null && _aiContollerCity == null) {
 					_aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller> ();
 					_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);

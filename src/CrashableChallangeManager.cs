@@ -40,9 +40,13 @@ public class CrashableChallangeManager : MonoBehaviour
 		}
 	}
 
-	//Called to pause and to resume
 	public void PauseChronometer ()
 	{
-		chronoEvents.enabled = !chronoEvents.enabled;
+		chronoEvents.enabled = false;
+	}
+
+	public void ResumeChronometer ()
+	{
+		chronoEvents.enabled = true;
 	}
 }

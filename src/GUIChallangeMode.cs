@@ -214,6 +214,7 @@ public class GUIChallangeMode : MonoBehaviour
 		SetLbBestTime();
 
         RealoadScenesIfNeccesary();
+		guiGameLogic.backButton.function = _lastDefaultBackButtonFunction;
 		OnCircuitEntered(challangeModeManager.currentChallange.GetCurrentCircuit ());
 	}
 
@@ -906,7 +907,8 @@ public class GUIChallangeMode : MonoBehaviour
 	private void SubmitReward()
 	{
 		string result = "success";
-		if (challangeModeManager.currentChallange.GetReward().rewardType == ChallangeRewardType.CarUnlocked)
+		if (challangeModeManager.currentChallange.GetReward().rewardType == ChallangeRewardType.CarUnlocked && !challangeModeManager.currentChallange.infoCar.isBought &&
+			(challangeModeManager.GetChallangeInActivationZone().key != ChallangeKey.Crashable || totalCrashables >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE))
 		{
 			challangeModeManager.currentChallange.infoCar.isBought = true;
 			ManagerAnalytics.instance.FireCarUnlocked(challangeModeManager.currentChallange.infoCar.idName, "challenges_" + challangeModeManager.GetChallangeInActivationZone().key.ToString());
@@ -995,7 +997,7 @@ public class GUIChallangeMode : MonoBehaviour
 		Chronometer.Resume();
 		if (crashableChallengeManager)
 		{
-			crashableChallengeManager.PauseChronometer();
+			crashableChallengeManager.ResumeChronometer();
 		}
 	}
 

@@ -32,8 +32,12 @@ public class CrashableTests
 	[Fact]
 	public void TooFewCrashablesFailAndPauseStopsTheCountdown ()
 	{
+		Challange challange = world.crashable.transform.parent.GetComponent<Challange> ();
+		challange.rewardType = ChallangeRewardType.CarUnlocked;
+		challange.infoCar = world.trialChallange.infoCar;
 		world.Play (world.crashable);
 		world.DriveTo (100, 117);
+		world.Click (world.guiGameLogic.backButton);
 		world.Click (world.guiGameLogic.backButton);
 		float remaining = world.gui.crashableChallengeManager.chronoEvents.remaining;
 		world.Frames (100);
@@ -45,5 +49,8 @@ public class CrashableTests
 		Assert.True (world.gui.wdChallangeFailed.gameObject.activeSelf);
 		Assert.False (world.gui.spReward.gameObject.activeSelf);
 		Assert.Contains ("result=fail", log);
+		Assert.DoesNotContain ("car_unlocked", log);
+		world.manager.CheckChallengesCompleted ();
+		Assert.False (challange.infoCar.isBought);
 	}
 }

@@ -16,6 +16,12 @@ public class ModeTests
 		Assert.True (cityCars.activeSelf);
 		Assert.True (world.carsParent.activeSelf);
 		Assert.True (world.gameLogic.trafficModeInstantiater.activeSelf);
+
+		world = new World (Manager.GameMode.Traffic, Manager.TrafficSystem.City);
+		world.gameLogic.instanceTraffic = null;
+		world.DriveTo (0, -5);
+		world.Enter ();
+		Assert.True (world.gui.pnPreview.gameObject.activeSelf);
 	}
 
 	[Fact]

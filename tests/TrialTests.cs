@@ -87,11 +87,12 @@ public class TrialTests
 		Assert.Equal (world.gui.lbFinishElapsed.text, world.gui.lbFinishBestTime.text);
 		Assert.Contains ("score " + (long)(best * 1000) + " for board_Challange_Trial_Circuit_1", log);
 		Assert.Contains ("challenge_ends circuit=1 time=" + best + " challenge=Trial", log);
+		Assert.Contains ("car_unlocked car=trial_car", log);
 		Assert.Equal (0.5f, world.gui.spChallangeProgress.fillAmount);
 
 		world.gui.BackToGame ();
 		world.Play (world.trial);
-		world.DriveTo (0, 260, 10);
+		Assert.DoesNotContain ("car_unlocked", Logs.Of (() => world.DriveTo (0, 260, 10)));
 		Assert.Equal (best, PlayerPrefs.GetFloat ("Challange_Trial_Circuit_1_bestTime"));
 		Assert.StartsWith ("0:14:", world.gui.lbFinishElapsed.text);
 		Assert.Equal (Converter.GetRaceTimeFromSeconds (best), world.gui.lbFinishBestTime.text);
@@ -114,6 +115,7 @@ public class TrialTests
 	[Fact]
 	public void RestartLoadsTheZoneWhereTheRunBeganAndRetryStartsAgain ()
 	{
+		world.guiGameLogic.backButton.function = GUIGameButton.GameButtonFunction.None;
 		world.Play (world.trial);
 		world.DriveTo (0, 220);
 		Assert.Same (world.zoneB, world.manager.levelZone);
@@ -133,6 +135,8 @@ public class TrialTests
 		Assert.Equal (0f, Chronometer.GetElapsed ());
 		Assert.Equal (100f, world.gameLogic.currentCar.position.z);
 		Assert.Equal (3, world.challangeModeManager.checkpointMaster.GetRemaining ());
+		world.gui.BackToGame ();
+		Assert.Equal (GUIGameButton.GameButtonFunction.None, world.guiGameLogic.backButton.function);
 	}
 
 	[Fact]
