@@ -58,7 +58,7 @@ public class World
 			gameLogic.instanceTraffic = Add<InstanceTraffic> ("InstanceTraffic");
 			gameLogic.instanceTraffic.trafficPrefab = Add<AIContoller> ("TrafficCity").gameObject;
 			gameLogic.trafficModeInstantiater = new GameObject ("TrafficModeInstantiater");
-			carsParent = new GameObject (ChallangeModeManager.TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);
+			carsParent = new GameObject (ChallangeModeManager.TRAFFIC_MODE_CARS_PARENT_GAMEOBJECT_NAME);
 		} else {
 			Add<TrafficITSZoneActivation> ("TrafficITSZoneActivation").trafficPrefab = Prefab ("TrafficITS");
 		}

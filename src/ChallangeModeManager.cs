@@ -4,7 +4,7 @@ using UnityEngine;
 public class ChallangeModeManager : MonoBehaviour
 {
 
-	public const string TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME = "CarsParent";
+	public const string TRAFFIC_MODE_CARS_PARENT_GAMEOBJECT_NAME = "CarsParent";
 
 	public UIPanel pnChallangeMode;
 	public InfoCar challangeInfoCar;
@@ -288,7 +288,7 @@ public class ChallangeModeManager : MonoBehaviour
 		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic) {
 			if ((Manager.TrafficSystem.City == MySingleton<Manager>.Instance.trafficSystem) && _aiContollerCity == null && MySingleton<Manager>.Instance.gameLogic.instanceTraffic != null && MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
 				_aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller> ();
-				_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);
+				_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PARENT_GAMEOBJECT_NAME);
 			}
 		}
 	}
@@ -301,7 +301,7 @@ public class ChallangeModeManager : MonoBehaviour
 		if (MySingleton<Manager>.Instance.trafficSystem != Manager.TrafficSystem.ITStraffic) {
 			if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic != null && _aiContollerCity == null) {
 				_aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller> ();
-				_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);
+				_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PARENT_GAMEOBJECT_NAME);
 
 			} else if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic == null) {
 				_aiContollerCity = null;
@@ -330,7 +330,7 @@ public class ChallangeModeManager : MonoBehaviour
 			if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic == null || MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab != null) {
 				if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic != null && _aiContollerCity == null) {
 					_aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller> ();
-					_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PRARENT_GAMEOBJECT_NAME);
+					_carsParent = GameObject.Find (TRAFFIC_MODE_CARS_PARENT_GAMEOBJECT_NAME);
 				} else if (MySingleton<Manager>.Instance.gameLogic.instanceTraffic == null) {
 					_aiContollerCity = null;
 					_carsParent = null;
