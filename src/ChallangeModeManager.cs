@@ -313,9 +313,9 @@ public class ChallangeModeManager : MonoBehaviour
 				_carsParent.SetActive (true);
 			}
 		} else {
-			GameObject _trafficITSZoneActivation = GameObject.Find ("TrafficITSZoneActivation");
-			if (_trafficITSZoneActivation != null) {
-				_trafficITSZoneActivation.GetComponent<TrafficITSZoneActivation> ().CreateTraffic ();
+			GameObject trafficITSZoneActivation = GameObject.Find ("TrafficITSZoneActivation");
+			if (trafficITSZoneActivation != null) {
+				trafficITSZoneActivation.GetComponent<TrafficITSZoneActivation> ().CreateTraffic ();
 				Debug.Log ("Creado el traficou en enabletraffic");
 			}
 		}
@@ -342,9 +342,9 @@ public class ChallangeModeManager : MonoBehaviour
 
 			}
 		} else {
-			GameObject _trafficITSZoneActivation = GameObject.Find ("TrafficITSZoneActivation");
-			if (_trafficITSZoneActivation != null) {
-				_trafficITSZoneActivation.GetComponent<TrafficITSZoneActivation> ().DeleteTraffic ();
+			GameObject trafficITSZoneActivation = GameObject.Find ("TrafficITSZoneActivation");
+			if (trafficITSZoneActivation != null) {
+				trafficITSZoneActivation.GetComponent<TrafficITSZoneActivation> ().DeleteTraffic ();
 			}
 		}
 
