@@ -141,7 +141,7 @@ public class GUIChallangeMode : MonoBehaviour
 	//for any kind of circuit
 	public void Play()
 	{
-		string[] arraySceneDes = challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split(new char[] { '_' });
+		string[] arraySceneDes = challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
 		ManagerAnalytics.instance.FireChallengeStart(arraySceneDes[3], challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name);
 
 		MySingleton<Manager>.Instance.gameLogic.challangeInProgress = true;
@@ -163,7 +163,7 @@ public class GUIChallangeMode : MonoBehaviour
 			case ChallangeKey.Radar:
 				MySingleton<Manager>.Instance.gameLogic.mainArrowPointer.gameObject.SetActive(true);
 				ResetRadarValues();
-				NGUITools.SetActive(arrow.gameObject, true);
+				NGUITools.SetActive(arrow, true);
 				SetRadarsGrid();
 				break;
 			case ChallangeKey.Crashable:
@@ -206,7 +206,7 @@ public class GUIChallangeMode : MonoBehaviour
 	{
         guiGameLogic.Repair();
 		RestartChallengesValues();
-		NGUITools.SetActive(arrow.gameObject, false);
+		NGUITools.SetActive(arrow, false);
 		MySingleton<Manager>.Instance.gameLogic.mainArrowPointer.gameObject.SetActive(false);
 		Time.timeScale = 1.0f;
 
@@ -232,7 +232,7 @@ public class GUIChallangeMode : MonoBehaviour
 	public void ResetRadarValues()
 	{
 		radarManager.nextRadar = radarManager.radars[0].target;
-		radarManager.radars[0].aura.gameObject.SetActive(true);
+		radarManager.radars[0].aura.SetActive(true);
 		radarManager.radars[0].GetComponent<Collider>().enabled = true;
 		radarManager.lastCheckpoint.gameObject.SetActive(false);
 		radarTotalSpeedMPS = 0.0f;
@@ -264,7 +264,7 @@ public class GUIChallangeMode : MonoBehaviour
 		}
 
 		//The grid seems to work in two frames, the second the UI is updated
-		radarsGrid.GetComponent<UIGrid>().Reposition();
+		radarsGrid.Reposition();
 	}
 
 	public void UpdateChallangeUnitLabels()
@@ -380,11 +380,11 @@ public class GUIChallangeMode : MonoBehaviour
 
 		guiGameLogic.HideHUD();
 
-		NGUITools.SetActive(arrow.gameObject, false);
+		NGUITools.SetActive(arrow, false);
 		MySingleton<Manager>.Instance.gameLogic.mainArrowPointer.gameObject.SetActive(false);
 		if (challangeModeManager.GetChallangeInActivationZone().key == ChallangeKey.Trial)
 		{
-			ForwardTransition(pnFinish.GetComponent<TweenAlpha>(), new EventDelegate.Callback(OnPassThroughAllCheckpointTransitionEnd));
+			ForwardTransition(pnFinish.GetComponent<TweenAlpha>(), OnPassThroughAllCheckpointTransitionEnd);
 		}
 		else
 		{
@@ -444,7 +444,7 @@ public class GUIChallangeMode : MonoBehaviour
 		guiGameLogic.ShowHUD();
 		NGUITools.SetActive(guiGameLogic.btResetCar.gameObject, true);
 		NGUITools.SetActive(btResetCar.gameObject, false);
-		NGUITools.SetActive(arrow.gameObject, false);
+		NGUITools.SetActive(arrow, false);
 		MySingleton<Manager>.Instance.gameLogic.mainArrowPointer.gameObject.SetActive(false);
         SetEnableCollectablesParent(true);
 
@@ -470,7 +470,7 @@ public class GUIChallangeMode : MonoBehaviour
 		cSpawnerCamera.transform.position = playerTransform.position;
 		cSpawnerCamera.transform.rotation = playerTransform.rotation;
 
-		TrialForwardTransition(pnSpawner.GetComponent<TweenAlpha>(), new EventDelegate.Callback(OnSpawnerMasterEnterTransitionEnd));
+		TrialForwardTransition(pnSpawner.GetComponent<TweenAlpha>(), OnSpawnerMasterEnterTransitionEnd);
 		MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzapAboutOccurredEvents();
 	}
 
@@ -481,7 +481,7 @@ public class GUIChallangeMode : MonoBehaviour
 		ChallangeModeInactivateAll();
 		guiGameLogic.HideHUD();
 
-		NGUITools.SetActive(arrow.gameObject, false);
+		NGUITools.SetActive(arrow, false);
 		MySingleton<Manager>.Instance.gameLogic.mainArrowPointer.gameObject.SetActive(false);
 		if (crashableChallengeManager != null )
 		{
@@ -739,7 +739,7 @@ public class GUIChallangeMode : MonoBehaviour
 				}
 				lbFinalTotalSpeed.text = Converter.MSToCurrentUnits(radarTotalSpeedMPS);
 				//The grid seems to work in two frames, the second the UI is updated
-				radarsGrid.GetComponent<UIGrid>().Reposition();
+				radarsGrid.Reposition();
 				break;
 			case ChallangeKey.Crashable:
 				if (MySingleton<Manager>.Instance.isNewGUI)
@@ -938,7 +938,7 @@ public class GUIChallangeMode : MonoBehaviour
 			}
 		}
 
-		string[] arraySceneDes = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split(new char[] { '_' });
+		string[] arraySceneDes = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
 		ManagerAnalytics.instance.FireChallengeEnds(arraySceneDes[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, result);
 	}
 

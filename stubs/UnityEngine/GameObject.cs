@@ -20,8 +20,6 @@ namespace UnityEngine
 			all.Add (this);
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		public Transform transform { get { return (Transform)components [0]; } }
 
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
